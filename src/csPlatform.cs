@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Platform with no setup of its own.
+/// </summary>
+public class csPlatform : MonoBehaviour
+{
+	public csPlatform() {}
+
+	void Start() {Initialize();}
+
+	public void Initialize()
+	{}
+}

@@ -23,6 +23,7 @@ namespace UnityEngine
 		private static Dictionary<string, Action> _builders = new Dictionary<string, Action>();
 		private static List<Coroutine> _coroutines = new List<Coroutine>();
 		private static Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
+		private static List<Component> _activeComponents;
 		private static bool _loading;
 		private static float _fixedTime;
 		private static int _frame;
@@ -123,6 +124,17 @@ namespace UnityEngine
 			}
 		}
 
+		// The components of the active objects, made anew after each change
+		internal static List<Component> ActiveComponents()
+		{
+			return _activeComponents ??= _objects.Where(_o => !_o._destroyed && _o.activeInHierarchy).SelectMany(_o => _o._components).ToList();
+		}
+
+		internal static void Changed()
+		{
+			_activeComponents = null;
+		}
+
 		private static bool Dead(MonoBehaviour _behaviour)
 		{
 			return !_behaviour || !_behaviour.gameObject.activeInHierarchy;
@@ -130,7 +142,7 @@ namespace UnityEngine
 
 		private static void ForEach(Func<MonoBehaviour, bool> _filter, Action<MonoBehaviour> _action)
 		{
-			foreach (MonoBehaviour _behaviour in _objects.SelectMany(_o => _o._components).OfType<MonoBehaviour>().ToList())
+			foreach (MonoBehaviour _behaviour in ActiveComponents().OfType<MonoBehaviour>())
 			{
 				if (!Dead(_behaviour) && _behaviour._awoken && _behaviour.enabled && _filter(_behaviour)) _action(_behaviour);
 			}
@@ -171,6 +183,7 @@ namespace UnityEngine
 			_component._gameObject = _object;
 			_component.name = _object.name;
 			_object._components.Add(_component);
+			Changed();
 			if (_wake) Wake(_component);
 			return _component;
 		}
@@ -179,6 +192,7 @@ namespace UnityEngine
 		{
 			_component._destroyed = true;
 			_component.gameObject._components.Remove(_component);
+			Changed();
 		}
 
 		// Awake once the object is active, then OnEnable
@@ -203,12 +217,14 @@ namespace UnityEngine
 				_child._components.ForEach(_c => _c._destroyed = true);
 			}
 			_object.transform.parent = null;
+			Changed();
 		}
 
 		internal static void SetActive(GameObject _object, bool _value)
 		{
 			List<GameObject> _tree = _object.transform.Tree().Where(_o => _o.activeInHierarchy).ToList();
 			_object._active = _value;
+			Changed();
 			if (_value) _tree = _object.transform.Tree().Where(_o => _o.activeInHierarchy).Except(_tree).ToList();
 			else _tree.RemoveAll(_o => _o.activeInHierarchy);
 			foreach (Component _component in _tree.SelectMany(_o => _o._components).ToList())

@@ -118,6 +118,7 @@ namespace UnityEngine
 
 		public static Vector3 operator *(Quaternion _q, Vector3 _v)
 		{
+			if (_q.x == 0 && _q.y == 0 && _q.z == 0) return _v;
 			Vector3 _u = new Vector3(_q.x, _q.y, _q.z);
 			Vector3 _t = 2 * Vector3.Cross(_u, _v);
 			return _v + _q.w * _t + Vector3.Cross(_u, _t);

@@ -61,7 +61,7 @@ namespace UnityEngine
 		public static T[] FindObjectsOfType<T>(bool _includeInactive = false) where T : Object
 		{
 			IEnumerable<GameObject> _objects = Engine._objects.Where(_o => !_o._destroyed && (_includeInactive || _o.activeInHierarchy));
-			return (typeof(T) == typeof(GameObject) ? _objects.Cast<T>() : _objects.SelectMany(_o => _o._components.OfType<T>())).ToArray();
+			return (typeof(T) == typeof(GameObject) ? _objects.Cast<T>() : _includeInactive ? _objects.SelectMany(_o => _o._components.OfType<T>()) : Engine.ActiveComponents().OfType<T>()).ToArray();
 		}
 
 		public static T FindObjectOfType<T>() where T : Object
@@ -203,6 +203,7 @@ namespace UnityEngine
 				_parent?._children.Remove(this);
 				_parent = value;
 				_parent?._children.Add(this);
+				Engine.Changed();
 				position = _position;
 				rotation = _rotation;
 			}

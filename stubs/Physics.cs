@@ -60,10 +60,17 @@ namespace UnityEngine
 	public static class Physics
 	{
 		internal static HashSet<(Collider, Collider)> _contacts = new HashSet<(Collider, Collider)>();
+		private static List<Component> _components;
+		private static Collider[] _colliders;
 
 		private static IEnumerable<Collider> Colliders(int _layerMask)
 		{
-			return Object.FindObjectsOfType<Collider>().Where(_c => _c.enabled && (_layerMask & (1 << _c.gameObject.layer)) != 0);
+			if (_components != Engine.ActiveComponents())
+			{
+				_components = Engine.ActiveComponents();
+				_colliders = _components.OfType<Collider>().ToArray();
+			}
+			return _colliders.Where(_c => _c.enabled && (_layerMask & (1 << _c.gameObject.layer)) != 0);
 		}
 
 		public static bool Raycast(Vector3 _origin, Vector3 _direction, out RaycastHit _hit, float _maxDistance, int _layerMask)

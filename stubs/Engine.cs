@@ -49,8 +49,8 @@ namespace UnityEngine
 
 		public static void RegisterScene(string _name, Action _builder)
 		{
+			if (!_builders.ContainsKey(_name)) _sceneNames.Add(_name);
 			_builders[_name] = _builder;
-			_sceneNames.Add(_name);
 		}
 
 		// An input button held for the next frame

@@ -33,29 +33,37 @@ public static class Scenes
 		string[] _words = _line.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
 		string _argument = _words.Length > 1 ? _words[1] : null;
 		if (_words.Length == 0) return Status();
-		if (_words[0] == "wait")
+		// A bad number or a handler's fault is told, and the game goes on
+		try
 		{
-			Wait(_argument);
+			if (_words[0] == "wait")
+			{
+				Wait(_argument);
+			}
+			else if (_words[0] == "left" || _words[0] == "right")
+			{
+				csInput _input = csGUI._gui ? _words[0] == "left" ? csGUI._gui._panelInputRotateLeft : csGUI._gui._panelInputRotateRight : null;
+				if (_input) _input.OnPointerDown();
+				Wait(_argument);
+				if (_input) _input.OnPointerUp();
+			}
+			else if (_words[0] == "key")
+			{
+				Engine.Press(_argument);
+				Engine.Step();
+			}
+			else if (Call(_words[0], _argument))
+			{
+				Engine.Step();
+			}
+			else
+			{
+				return "unknown command: " + _line;
+			}
 		}
-		else if (_words[0] == "left" || _words[0] == "right")
+		catch (Exception _exception)
 		{
-			csInput _input = csGUI._gui ? _words[0] == "left" ? csGUI._gui._panelInputRotateLeft : csGUI._gui._panelInputRotateRight : null;
-			if (_input) _input.OnPointerDown();
-			Wait(_argument);
-			if (_input) _input.OnPointerUp();
-		}
-		else if (_words[0] == "key")
-		{
-			Engine.Press(_argument);
-			Engine.Step();
-		}
-		else if (Call(_words[0], _argument))
-		{
-			Engine.Step();
-		}
-		else
-		{
-			return "unknown command: " + _line;
+			return "error: " + (_exception.InnerException ?? _exception).Message;
 		}
 		return Status();
 	}
@@ -74,14 +82,7 @@ public static class Scenes
 			MethodInfo _method = _target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
 				.FirstOrDefault(_m => _m.Name == _name && _m.GetParameters().Length == (_argument == null ? 0 : 1));
 			if (_method == null) continue;
-			try
-			{
-				_method.Invoke(_target, _method.GetParameters().Select(_p => Argument(_p.ParameterType, _argument)).ToArray());
-			}
-			catch (TargetInvocationException _exception)
-			{
-				Console.WriteLine("error: " + _exception.InnerException.Message);
-			}
+			_method.Invoke(_target, _method.GetParameters().Select(_p => Argument(_p.ParameterType, _argument)).ToArray());
 			return true;
 		}
 		return false;

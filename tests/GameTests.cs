@@ -278,6 +278,18 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
+	public void LeavingABlockWhileStillInAnotherRecentresOnThatOne()
+	{
+		ToGame();
+		csPlatformsBlock[] _blocks = csPlatformsBlocksController._platformsBlocksController._blocks;
+		_blocks[5].EnterRegion();
+		Assert.Equal(new Vector2(1, 1), _blocks[5]._blockPosition);
+		_blocks[5].ExitRegion();
+		Assert.Equal(new Vector2(1, 1), _blocks[4]._blockPosition);
+		Assert.Equal(Vector3.zero, _blocks[4].transform.position);
+	}
+
+	[Fact]
 	public void TheLightningCharacterKillsANearHeadWithABoltAndAFlash()
 	{
 		csApplication.SetHighScore(100);

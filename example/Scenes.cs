@@ -137,19 +137,19 @@ public static class Scenes
 	}
 
 	// A physical object on the obstacle layer, or a trigger
-	private static T MakeBody<T>(string _name, GameObject _parent, float _radius, bool _trigger = false) where T : Component
+	private static GameObject MakeBody(string _name, GameObject _parent, float _radius, bool _trigger = false)
 	{
 		GameObject _object = Make(_name, _parent);
 		SphereCollider _collider = _object.AddComponent<SphereCollider>();
 		_collider.radius = _radius;
 		_collider.isTrigger = _trigger;
 		_object.layer = _trigger ? 0 : csAI._layerObstacle;
-		return typeof(T) == typeof(Transform) ? _object.GetComponent<T>() : _object.AddComponent<T>();
+		return _object;
 	}
 
-	private static csHead MakeHead(string _name, GameObject _parent, float _radius = 0.5f, float _speed = 10)
+	private static csHead MakeHead(string _name, GameObject _parent, float _radius, float _speed)
 	{
-		csHead _head = MakeBody<csHead>(_name, _parent, _radius);
+		csHead _head = MakeBody(_name, _parent, _radius).AddComponent<csHead>();
 		_head.gameObject.AddComponent<Rigidbody>();
 		_head._animator = _head.gameObject.AddComponent<Animator>();
 		_head._headRadius = _radius;
@@ -267,16 +267,16 @@ public static class Scenes
 
 		// Prefabs
 		GameObject _prefabs = Make("prefabs", null, false);
-		csBody _body = MakeBody<csBody>("body", _prefabs, 0.5f);
+		csBody _body = MakeBody("body", _prefabs, 0.5f).AddComponent<csBody>();
 		_body._particlesDisableName = "particles";
 		GameObject _particles = Make("particles", _prefabs);
-		GameObject _coin = MakeBody<Transform>("coin", _prefabs, 1, true).gameObject;
+		GameObject _coin = MakeBody("coin", _prefabs, 1, true);
 		_coin.tag = "Coin";
 		csHead[] _rivals = new[] { 10f, 12f, 14f }.Select((_speed, i) => MakeHead("headRival" + i, _prefabs, 0.5f, _speed)).ToArray();
 		foreach (csHead _rival in _rivals) _rival.gameObject.AddComponent<csAI>()._head = _rival;
 		csBonus[] _bonuses = new[] { csBonus._nameBonusX2, csBonus._nameBonusSloMo, csBonus._nameBonusKillAll }.Select(_n =>
 		{
-			csBonus _bonus = MakeBody<csBonus>("bonus" + _n, _prefabs, 1, true);
+			csBonus _bonus = MakeBody("bonus" + _n, _prefabs, 1, true).AddComponent<csBonus>();
 			_bonus._name = _n;
 			return _bonus;
 		}).ToArray();

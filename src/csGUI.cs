@@ -274,10 +274,11 @@ public class csGUI : MonoBehaviour
 			_curtain.gameObject.SetActive(true);	
 		}
 
-		// Several curtain coroutines can run at once; all read the same _curtainAlpha, so the last
-		// call wins.
+		// Several curtain coroutines can run at once; all ease toward the same _curtainAlpha, so the
+		// last call wins.
 		while (Mathf.Abs(_curtain.color.a-_curtainAlpha) > _absEpsilon)
 		{
+			_destinationColor.a = _curtainAlpha;
 			_curtain.color = Color.Lerp(_curtain.color, _destinationColor, _lerpDelta);
 			yield return StartCoroutine(csApplication.WaitForRealSeconds(_timeDelay));
 		}

@@ -74,7 +74,10 @@ public class GameTests : IDisposable
 	[Fact]
 	public void PlayLoadsTheGameAndCountsTheLaunch()
 	{
-		Assert.StartsWith("sceneGame | panel panelGame | time scale 1 | head", ToGame());
+		// Play while the menu's curtain still fades out: the curtain fades in fully all the same
+		Assert.StartsWith("sceneMenu", Run("wait 2.7", "Play", "wait 0.9"));
+		Assert.Equal(1f, csGUI._gui._curtain.color.a);
+		Assert.StartsWith("sceneGame | panel panelGame | time scale 1 | head", Run("wait 0.6"));
 		Assert.Equal(1, csApplication.GetLaunchNumber());
 	}
 

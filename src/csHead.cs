@@ -138,7 +138,8 @@ public class csHead : MonoBehaviour
 	{
 		if (_alive)
 		{
-			_speedDesired = _value;
+			// Update sets the desired speed from the default and the bonus multiplier each frame
+			_speedDefault = _value;
 		}
 	}
 

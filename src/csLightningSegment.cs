@@ -23,6 +23,16 @@ public class csLightningSegment : MonoBehaviour
 	{
 	}
 
+	// The mesh made in DrawLine is the segment's own, so it goes with it
+	void OnDestroy()
+	{
+		MeshFilter _filter = GetComponent<MeshFilter>();
+		if (_filter)
+		{
+			Destroy(_filter.mesh);
+		}
+	}
+
 	//Helper method used to create a simple bold between 2 points
 	public void DrawLine(GameObject _go, Vector3 _start, Vector3 _end)
 	{

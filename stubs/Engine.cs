@@ -102,7 +102,8 @@ namespace UnityEngine
 			{
 				_destroys.Remove(_destroy);
 				if (_destroy.Item1 is GameObject _object) Kill(_object);
-				else if (!Object.Dead(_destroy.Item1)) Detach((Component)_destroy.Item1);
+				else if (_destroy.Item1 is Component _component && !Object.Dead(_component)) Detach(_component);
+				else if (!Object.Dead(_destroy.Item1)) _destroy.Item1._destroyed = true;
 			}
 			_objects.RemoveAll(_o => _o._destroyed);
 		}
@@ -214,6 +215,7 @@ namespace UnityEngine
 			foreach (GameObject _child in _object.transform.Tree())
 			{
 				_child._destroyed = true;
+				_child._components.Where(_c => _c._awoken).ToList().ForEach(_c => Send(_c, "OnDestroy"));
 				_child._components.ForEach(_c => _c._destroyed = true);
 			}
 			_object.transform.parent = null;

@@ -8,8 +8,6 @@ public class csInput : MonoBehaviour
 
 	bool _pressed = false;
 	
-	public csInput() {}
-
 	public void OnPointerDown()
 	{
 		_pressed = true;

@@ -5,8 +5,6 @@ using UnityEngine;
 public class csIntro : MonoBehaviour
 {
 
-	public csIntro(){}
-	
 	// Use this for initialization
 	void Start()
 	{

@@ -35,8 +35,6 @@ public class csLightning : MonoBehaviour
 	[HideInInspector]
 	public float _offsetAmount = LIGHTNINGOFFSET;
 
-	public csLightning(){}
-
 	// Use this for initialization
 	void Start ()
 	{

@@ -26,8 +26,6 @@ public class csLightningGenerator : MonoBehaviour
 	public bool _killNear = true;
 	public float _killNearDistance = 10f;
 
-	public csLightningGenerator() {}
-
 	void Start() {Initialize();}
 
 	public void Initialize()

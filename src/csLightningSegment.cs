@@ -10,8 +10,6 @@ public class csLightningSegment : MonoBehaviour
 	public Vector3 _start = Vector3.zero;
 	public Vector3 _end = Vector3.zero;
 
-	public csLightningSegment() {}
-
 	// Use this for initialization
 	void Start()
 	{

@@ -5,8 +5,6 @@ using UnityEngine;
 /// </summary>
 public class csPlatform : MonoBehaviour
 {
-	public csPlatform() {}
-
 	void Start() {Initialize();}
 
 	public void Initialize()

@@ -13,8 +13,6 @@ public class csPlatformsBlock : MonoBehaviour
 	
 	public Vector2 _blockPosition = Vector2.zero;
 
-	public csPlatformsBlock() {}
-	
 	// Use this for initialization
 	void Start()
 	{

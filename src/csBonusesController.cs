@@ -173,7 +173,7 @@ public class csBonusesController : MonoBehaviour {
 				{
 					// The shockwave is a plain Instantiate and Destroy, not pooled, and is removed
 					// after 0.75 seconds.
-					GameObject _shockwave = Instantiate(_prefabShockwave.gameObject,(csPlayer._player && csPlayer._player._head)?csPlayer._player._head.transform.position:Vector3.zero,Quaternion.identity) as GameObject;
+					GameObject _shockwave = Instantiate(_prefabShockwave,(csPlayer._player && csPlayer._player._head)?csPlayer._player._head.transform.position:Vector3.zero,Quaternion.identity);
 					_shockwave.SetActive(true);
 					Destroy(_shockwave,0.75f);
 				}

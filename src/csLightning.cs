@@ -94,7 +94,7 @@ public class csLightning : MonoBehaviour
 
     public void CreateSegment(Vector3 _s, Vector3 _e)
     {
-        GameObject _obj = Instantiate(_prefabSegment, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject _obj = Instantiate(_prefabSegment, Vector3.zero, Quaternion.identity);
         csLightningSegment _objSegment = _obj.GetComponent<csLightningSegment>();
         if (_objSegment)
         {

@@ -92,7 +92,7 @@ public class csLightningGenerator : MonoBehaviour
 		}
 
 		//visual effect
-		GameObject _go = Instantiate(_prefab, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject _go = Instantiate(_prefab, Vector3.zero, Quaternion.identity);
 		csLightning _l = _go.GetComponent<csLightning>();
 		if (_l)
 		{

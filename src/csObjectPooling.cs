@@ -48,7 +48,7 @@ public class csObjectPooling : MonoBehaviour
 			_mappingToInstance.Add(_instances.Count);
 			for (int j = 0; j < _objectsCopies[i]; j++)
 			{
-				GameObject _go = Instantiate(_objectsPrefabs[i], Vector3.zero, Quaternion.identity) as GameObject;
+				GameObject _go = Instantiate(_objectsPrefabs[i], Vector3.zero, Quaternion.identity);
 				_go.SetActive(false);
 				_go.transform.parent = _transform;
 				_go.transform.localScale = Vector3.one;

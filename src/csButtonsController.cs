@@ -72,7 +72,7 @@ public class csButtonsController : MonoBehaviour {
 		if(_gui)
 		{
 			_gui.DeactivateAllPanels();
-			_gui.OpenPanel("panelPause",false);
+			_gui.OpenPanel(csGUI._namePanelPause,false);
 		}
 	}
 	
@@ -91,7 +91,7 @@ public class csButtonsController : MonoBehaviour {
 		if(_gui)
 		{
 			_gui.DeactivateAllPanels();
-			_gui.OpenPanel("panelGameOver",false);
+			_gui.OpenPanel(csGUI._namePanelGameOver,false);
 		}
 	}
 	
@@ -134,7 +134,7 @@ public class csButtonsController : MonoBehaviour {
 	{
 		if(_gui)
 		{
-			_gui.OpenPanel("panelTutorial",false);
+			_gui.OpenPanel(csGUI._namePanelTutorial,false);
 		}
 		Time.timeScale = 0;
 	}
@@ -153,7 +153,7 @@ public class csButtonsController : MonoBehaviour {
 		if(csGUI._gui)
 		{
 			csGUI._gui.DeactivateAllPanels();
-			csGUI._gui.OpenPanel("panelMenuChoosePlayer",false);
+			csGUI._gui.OpenPanel(csGUI._namePanelMenuChoosePlayer,false);
 		}
 	}
 	
@@ -162,7 +162,7 @@ public class csButtonsController : MonoBehaviour {
 		if(csGUI._gui)
 		{
 			csGUI._gui.DeactivateAllPanels();
-			csGUI._gui.OpenPanel("panelMenuInfo",false);
+			csGUI._gui.OpenPanel(csGUI._namePanelMenuInfo,false);
 		}
 	}
 	
@@ -204,7 +204,7 @@ public class csButtonsController : MonoBehaviour {
 		if(csGUI._gui)
 		{
 			csGUI._gui.DeactivateAllPanels();
-			csGUI._gui.OpenPanel("panelShop",false);
+			csGUI._gui.OpenPanel(csGUI._namePanelShop,false);
 		}
 	}
 	

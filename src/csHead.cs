@@ -14,7 +14,7 @@ public class csHead : MonoBehaviour
 	public Animator _animator;
 
 	public float _speedDefault = 10;
-	private float _smoothSpeedDelta = 10f;
+	private float _smoothSpeedDelta = _smoothSpeedDeltaDefault;
 	public float _angularSpeed = 360;
 
 	private float _speedCurrent = 0f;

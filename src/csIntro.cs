@@ -20,7 +20,7 @@ public class csIntro : MonoBehaviour
 	    
 	    if (csApplication._application)
 	    {
-	        csApplication._application.LoadLevel("sceneMenu");
+	        csApplication._application.LoadLevel(csApplication._sceneMenu);
 	    }
 	}
 }

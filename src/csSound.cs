@@ -45,10 +45,10 @@ public class csSound : MonoBehaviour {
 
         if (_audioSource) {
             // Any other scene name keeps the previous clip.
-            if (_level == "sceneMenu") {
+            if (_level == csApplication._sceneMenu) {
                 _audioSource.clip = _audioMenu;
             }
-            else if (_level == "sceneGame") {
+            else if (_level == csApplication._sceneGame) {
                 _audioSource.clip = _audioGame;
             }
         }   

@@ -169,8 +169,7 @@ public class csButtonsController : MonoBehaviour {
 	public void NavigationAuto(Button _button)
 	{
 		// Configure navigations in buttons (to avoid selector in choose player in gamepad)
-		Navigation _navigationAuto;
-		_navigationAuto = new Navigation();
+		Navigation _navigationAuto = new Navigation();
 		_navigationAuto.mode = Navigation.Mode.Automatic;
 		if(_button)
 		{
@@ -181,8 +180,7 @@ public class csButtonsController : MonoBehaviour {
 	public void NavigationNone(Button _button)
 	{
 		// Configure navigations in buttons to avoid selector
-		Navigation _navigationNone;
-		_navigationNone = new Navigation();
+		Navigation _navigationNone = new Navigation();
 		_navigationNone.mode = Navigation.Mode.None;
 		if(_button)
 		{

@@ -75,9 +75,9 @@ public class csDistanceController : MonoBehaviour {
 		Vector2 _distanceCheckController = _transform?new Vector2(_transform.position.x,_transform.position.z):Vector2.zero;
 		Vector2 _distanceCheckPlayer = _player?new Vector2(_player.position.x,_player.position.z):Vector2.zero;
 		// Height is ignored so this object's own vertical movement does not change the test.
-		float _distances = Vector2.Distance(_distanceCheckPlayer,_distanceCheckController);
+		float _distance = Vector2.Distance(_distanceCheckPlayer,_distanceCheckController);
 		
 		// Change control position
-		return _distances<_maxDistance?_maxVerticalPosition:_minVerticalPosition;
+		return _distance<_maxDistance?_maxVerticalPosition:_minVerticalPosition;
 	}
 }

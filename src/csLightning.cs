@@ -78,7 +78,7 @@ public class csLightning : MonoBehaviour
                 if (Random.Range(0, LIGHTNINGSPLITPROBABILITY) == 0)
                 {
                     Vector3 diff = newStart - _segmentStart;
-                    Vector3 splitEnd = (diff) * LIGHTNINGSPLITLENGTH + newStart;
+                    Vector3 splitEnd = diff * LIGHTNINGSPLITLENGTH + newStart;
                     CreateSegment(newStart, splitEnd);
                 }
             }

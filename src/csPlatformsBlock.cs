@@ -29,7 +29,7 @@ public class csPlatformsBlock : MonoBehaviour
 				{
 					// Grid indices run -5..4, then a half-platform shift centres the tiles: i=0
 					// gives x offset -25+2.5 = -22.5.
-					Vector3 _position = transform.position + _platformSize * (_platformSize * (Vector3.right * (i-_platformsNumberInARow/2) + Vector3.forward * (j-_platformsNumberInARow/2)))/_platformSize + Vector3.right*_platformSize/2f + Vector3.forward*_platformSize/2f;
+					Vector3 _position = transform.position + _platformSize * (Vector3.right * (i-_platformsNumberInARow/2) + Vector3.forward * (j-_platformsNumberInARow/2)) + Vector3.right*_platformSize/2f + Vector3.forward*_platformSize/2f;
 					GameObject _go = Instantiate(_prefabPlatform, _position, Quaternion.identity);
 					_go.name = "_platform" + (i * _platformsNumberInARow + j);
 					_go.transform.parent = transform;
